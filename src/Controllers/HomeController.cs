@@ -41,7 +41,7 @@ namespace WebApplication4.Controllers
             }
             
             ViewBag.Error = "invalid username/password";
-            return View("index");
+            return View("Index");
         }
 
         public ActionResult Book()
@@ -231,7 +231,7 @@ namespace WebApplication4.Controllers
         public ActionResult logout()
         {
             Session.Clear();
-            return View("index");
+            return View("Index");
         }
 
         public ActionResult bookFlight(int fid)
@@ -311,7 +311,7 @@ namespace WebApplication4.Controllers
                         smtp.Send(messagel);
 
                     ViewBag.status = ("Password sent to the email");
-                    return View("index");
+                    return View("Index");
 
                 }
                 catch (Exception)
