@@ -30,5 +30,16 @@ namespace WebApplication4.Tests
             Assert.Equal("/Home/home", Location(Post("/Home/Login1", "email", email, "pass", password)));
             return email;
         }
+
+        // Logs in as the seeded admin and adds a flight through the admin pages; returns its number.
+        public static int AddFlight(string source, string destination, int seats)
+        {
+            var admin = new Browser();
+            admin.Post("/Admin/AdminLogin1", "name", "admin", "pass", "admin");
+            var fid = Random.Shared.Next(1000, int.MaxValue);
+            Assert.Equal("/Admin/MF", Location(admin.Post("/Admin/MF1", "F_ID", fid.ToString(), "Source", source, "Destination", destination,
+                "dDate", "2030-01-01T10:00", "aDate", "2030-01-01T14:00", "aSeats", seats.ToString(), "fCost", "900", "sCost", "150")));
+            return fid;
+        }
     }
 }
