@@ -31,11 +31,14 @@ namespace WebApplication4.Tests
             return email;
         }
 
+        public string AdminLogIn(string name = "admin", string password = "admin") =>
+            Location(Post("/Admin/AdminLogin1", "name", name, "pass", password));
+
         // Logs in as the seeded admin and adds a flight through the admin pages; returns its number.
         public static int AddFlight(string source, string destination, int seats)
         {
             var admin = new Browser();
-            admin.Post("/Admin/AdminLogin1", "name", "admin", "pass", "admin");
+            admin.AdminLogIn();
             var fid = Random.Shared.Next(1000, int.MaxValue);
             Assert.Equal("/Admin/MF", Location(admin.Post("/Admin/MF1", "F_ID", fid.ToString(), "Source", source, "Destination", destination,
                 "dDate", "2030-01-01T10:00", "aDate", "2030-01-01T14:00", "aSeats", seats.ToString(), "fCost", "900", "sCost", "150")));

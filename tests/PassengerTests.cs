@@ -74,7 +74,7 @@ namespace WebApplication4.Tests
             Assert.Contains("No such flight exist", Text(browser.Post("/Home/Status1", "F_ID", "")));
             Assert.Contains("No such flight exist", Text(browser.Post("/Home/Status1", "F_ID", "999")));
             var admin = new Browser();
-            admin.Post("/Admin/AdminLogin1", "name", "admin", "pass", "admin");
+            admin.AdminLogIn();
             admin.Post("/Admin/EF1", "fid", fid, "Source", "S", "Destination", "D", "dDate", "2020-01-01T10:00", "aDate", "2020-01-01T14:00",
                 "aSeats", "5", "fCost", "900", "sCost", "150");
             Assert.Contains("flight has already landed on: ", Text(browser.Post("/Home/Status1", "F_ID", fid)));

@@ -247,7 +247,7 @@ namespace WebApplication4.Controllers
         public ActionResult Alogout()
         {
             Session.Clear();
-            return View("index");
+            return View("Index");
         }
 
 
@@ -260,7 +260,7 @@ namespace WebApplication4.Controllers
             }
             else
             {
-                return RedirectToAction("MF", "admin");
+                return RedirectToAction("MF", "Admin");
             }
         }
 
@@ -273,7 +273,7 @@ namespace WebApplication4.Controllers
             }
             else
             {
-                return RedirectToAction("MJ", "admin");
+                return RedirectToAction("MJ", "Admin");
             }
         }
         public ActionResult EJ()
