@@ -1,5 +1,5 @@
 #!/bin/bash
-# ./site.sh serves the site at http://127.0.0.1:8080/ until stopped.
+# ./site.sh serves the site at http://127.0.0.1:8080/, with the mail stand-in, until stopped.
 # ./site.sh test installs what is missing, starts the site on a fresh database, runs the tests and stops it again.
 set -e
 cd "$(dirname "$0")"
@@ -11,9 +11,16 @@ fi
 dotnet build src -nologo -v q
 [ -f src/App_Data/airline.db ] || sqlite3 src/App_Data/airline.db < src/App_Data/schema.sql
 mkdir -p obj
-fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:9000 & pids=$!
+if [ ! -f obj/mail.pem ]; then
+  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=localhost -addext subjectAltName=DNS:localhost \
+    -keyout obj/mail.key -out obj/mail.pem
+  cp obj/mail.pem /usr/local/share/ca-certificates/airline-mail.crt && update-ca-certificates
+fi
+dotnet build stubs/mail -nologo -v q -o obj/mail
+dotnet obj/mail/MailServer.dll obj/mail.pem obj/mail.key mail & pids=$!
+fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:9000 & pids="$pids $!"
 nginx -p "$PWD/" -c nginx.conf & pids="$pids $!"
 trap 'kill $pids' EXIT
 for i in $(seq 60); do curl -sf -o /dev/null http://127.0.0.1:8080/ && break; sleep 2; done
 echo "serving http://127.0.0.1:8080/"
-if [ "$1" = test ]; then dotnet test tests -nologo; else wait; fi
+if [ "$1" = test ]; then MAIL_DIR="$PWD/mail" dotnet test tests -nologo; else wait; fi

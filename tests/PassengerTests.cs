@@ -6,6 +6,10 @@ namespace WebApplication4.Tests
     {
         static string Place() => Guid.NewGuid().ToString("N");
 
+        // The one message that the mail stand-in stored with this text in it.
+        static string Mail(string text) =>
+            Directory.GetFiles(Environment.GetEnvironmentVariable("MAIL_DIR")).Select(File.ReadAllText).Single(m => m.Contains(text));
+
         [Fact]
         public void LogInWithRightAndWrongPassword()
         {
@@ -106,6 +110,25 @@ namespace WebApplication4.Tests
             Assert.Contains("value=\"" + tid + "\"", Text(browser.Get("/Home/userPage")));
             Assert.Equal("/Home/userPage", Location(browser.Post("/Home/userPage1", "tId", tid)));
             Assert.DoesNotContain("value=\"" + tid + "\"", Text(browser.Get("/Home/userPage")));
+        }
+
+        [Fact]
+        public void ContactMessageIsMailedToSupport()
+        {
+            var browser = new Browser();
+            browser.SignUpAndLogIn();
+            var message = "Message " + Guid.NewGuid();
+            Assert.Equal("/Home/Contact", Location(browser.Post("/Home/Contact1", "message", message)));
+            Assert.Contains("To: \"FLIGHT DESK\" <support@flightdesk.example>", Mail(message));
+        }
+
+        [Fact]
+        public void ForgottenPasswordIsMailedToThePassenger()
+        {
+            var email = new Browser().SignUpAndLogIn();
+            Assert.Contains("Password sent to the email", Text(new Browser().Post("/Home/forgotPassword", "email", email)));
+            Assert.Contains("The Password You Saved While making your Account is : secret", Mail("<" + email + ">"));
+            Assert.Contains("No user found with provided email.", Text(new Browser().Post("/Home/forgotPassword", "email", "nobody@mail.test")));
         }
 
         [Fact]

@@ -295,7 +295,6 @@ namespace WebApplication4.Controllers
 
                     var smtp = new SmtpClient
                     {
-                        Host = "smtp.gmail.com",
                         Port = 587,
                         EnableSsl = true,
                         DeliveryMethod = SmtpDeliveryMethod.Network,
@@ -354,7 +353,6 @@ namespace WebApplication4.Controllers
 
                 var smtp = new SmtpClient
                 {
-                    Host = "smtp.gmail.com",
                     Port = 587,
                     EnableSsl = true,
                     DeliveryMethod = SmtpDeliveryMethod.Network,
@@ -372,7 +370,7 @@ namespace WebApplication4.Controllers
             catch (Exception)
             {
                 ViewBag.status = ("Error in sending email");
-                return View("contact");
+                return View("Contact");
             }
             return RedirectToAction("Contact");
         }
