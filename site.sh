@@ -11,13 +11,16 @@ fi
 dotnet build src -nologo -v q
 [ -f src/App_Data/airline.db ] || sqlite3 src/App_Data/airline.db < src/App_Data/schema.sql
 mkdir -p obj
-if [ ! -f obj/mail.pem ]; then
-  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=localhost -addext subjectAltName=DNS:localhost \
-    -keyout obj/mail.key -out obj/mail.pem
-  cp obj/mail.pem /usr/local/share/ca-certificates/airline-mail.crt && update-ca-certificates
+# The mail stand-in's certificate is made and trusted once a machine; a subject of its own keeps Mono's store from
+# holding an older certificate under the same name.
+key=/etc/ssl/private/airline-mail.key certificate=/usr/local/share/ca-certificates/airline-mail.crt
+if [ ! -f $key ]; then
+  openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=localhost/O=Airline mail $(date +%s)" \
+    -addext subjectAltName=DNS:localhost -keyout $key -out $certificate
+  update-ca-certificates
 fi
 dotnet build stubs/mail -nologo -v q -o obj/mail
-dotnet obj/mail/MailServer.dll obj/mail.pem obj/mail.key mail & pids=$!
+dotnet obj/mail/MailServer.dll $certificate $key mail & pids=$!
 fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:9000 & pids="$pids $!"
 nginx -p "$PWD/" -c nginx.conf & pids="$pids $!"
 trap 'kill $pids' EXIT
