@@ -22,11 +22,11 @@ namespace WebApplication4.Tests
             var fid = AddFlight("Lahore", "Dubai", 5).ToString();
             Assert.Contains("value=\"Dubai\"", Text(admin.Get("/Admin/editFlight?fid=" + fid)));
             Assert.Equal("/Admin/MF", Location(admin.Post("/Admin/EF1", "fid", fid, "Source", "Lahore", "Destination", "Edited" + fid,
-                "dDate", "2031-01-01T10:00", "aDate", "2031-01-01T14:00", "aSeats", "5", "fCost", "900", "sCost", "150")));
+                "dDate", "2099-02-01T10:00", "aDate", "2099-02-01T14:00", "aSeats", "5", "fCost", "900", "sCost", "150")));
             Assert.Contains("Edited" + fid, Text(admin.Get("/Admin/MF")));
             Assert.Equal("/Admin/MF", Location(admin.Post("/Admin/EF1", "fid", "")));
             Assert.Contains("Previous dates cannot be used", Text(admin.Post("/Admin/MF1", "F_ID", "1", "Source", "A", "Destination", "B",
-                "dDate", "2020-01-01T10:00", "aDate", "2031-01-01T10:00", "aSeats", "5", "fCost", "900", "sCost", "150")));
+                "dDate", "2020-01-01T10:00", "aDate", "2099-02-01T10:00", "aSeats", "5", "fCost", "900", "sCost", "150")));
             admin.Post("/Admin/MF2", "F_ID", fid);
             Assert.DoesNotContain("Edited" + fid, Text(admin.Get("/Admin/MF")));
         }

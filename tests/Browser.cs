@@ -22,12 +22,12 @@ namespace WebApplication4.Tests
         public static string Location(HttpResponseMessage response) => response.Headers.Location?.OriginalString;
 
         // Signs a new passenger up through the site and logs in; returns the email.
-        public string SignUpAndLogIn(string password = "secret")
+        public string SignUpAndLogIn()
         {
             var email = Guid.NewGuid().ToString("N") + "@mail.test";
-            Post("/Home/signup1", "name", "Ann", "email", email, "password", password, "phone", "123",
+            Post("/Home/signup1", "name", "Ann", "email", email, "password", "secret", "phone", "123",
                 "cnic", "1234567890123", "city", "Lahore", "country", "PK");
-            Assert.Equal("/Home/home", Location(Post("/Home/Login1", "email", email, "pass", password)));
+            Assert.Equal("/Home/home", Location(Post("/Home/Login1", "email", email, "pass", "secret")));
             return email;
         }
 
@@ -41,7 +41,7 @@ namespace WebApplication4.Tests
             admin.AdminLogIn();
             var fid = Random.Shared.Next(1000, int.MaxValue);
             Assert.Equal("/Admin/MF", Location(admin.Post("/Admin/MF1", "F_ID", fid.ToString(), "Source", source, "Destination", destination,
-                "dDate", "2030-01-01T10:00", "aDate", "2030-01-01T14:00", "aSeats", seats.ToString(), "fCost", "900", "sCost", "150")));
+                "dDate", "2099-01-01T10:00", "aDate", "2099-01-01T14:00", "aSeats", seats.ToString(), "fCost", "900", "sCost", "150")));
             return fid;
         }
     }
