@@ -33,7 +33,7 @@ namespace WebApplication4.Stubs
             return CreateCommandDefinition(command);
         }
 
-        public static string Rewrite(string sql)
+        static string Rewrite(string sql)
         {
             sql = sql.Replace("[dbo].", "").Replace("@@ROWCOUNT", "changes()").Replace("scope_identity()", "last_insert_rowid()");
             sql = Regex.Replace(Regex.Replace(sql, "^DELETE ", "DELETE FROM "), "^INSERT ", "INSERT INTO ");
