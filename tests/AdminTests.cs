@@ -20,6 +20,8 @@ namespace WebApplication4.Tests
             var admin = new Browser();
             admin.AdminLogIn();
             var fid = AddFlight("Lahore", "Dubai", 5).ToString();
+            foreach (var action in new[] { "MF1", "EF1", "MF2" })
+                Assert.Equal("/Admin", Location(new Browser().Post("/Admin/" + action, "F_ID", fid, "fid", fid)));
             Assert.Contains("value=\"Dubai\"", Text(admin.Get("/Admin/editFlight?fid=" + fid)));
             Assert.Equal("/Admin/MF", Location(admin.Post("/Admin/EF1", "fid", fid, "Source", "Lahore", "Destination", "Edited" + fid,
                 "dDate", "2099-02-01T10:00", "aDate", "2099-02-01T14:00", "aSeats", "5", "fCost", "900", "sCost", "150")));
@@ -37,6 +39,8 @@ namespace WebApplication4.Tests
             var admin = new Browser();
             admin.AdminLogIn();
             var jid = Random.Shared.Next(1000, int.MaxValue).ToString();
+            foreach (var action in new[] { "MJ1", "EJ1", "MJ2" })
+                Assert.Equal("/Admin", Location(new Browser().Post("/Admin/" + action, "J_ID", jid)));
             Assert.Equal("/Admin/MJ", Location(admin.Post("/Admin/MJ1", "J_ID", jid, "J_Capacity", "180", "Fuel_Capacity", "9000", "Luggage_Capacity", "40")));
             Assert.Contains("value=\"9000\"", Text(admin.Get("/Admin/editJets?jid=" + jid)));
             admin.Post("/Admin/EJ1", "J_ID", jid, "J_Capacity", "190", "Fuel_capacity", "9500", "Luggage_Capacity", "45");
@@ -51,6 +55,8 @@ namespace WebApplication4.Tests
             var admin = new Browser();
             admin.AdminLogIn();
             var name = Guid.NewGuid().ToString("N");
+            foreach (var action in new[] { "S1", "S2", "S3" })
+                Assert.Equal("/Admin", Location(new Browser().Post("/Admin/" + action, "adId", name, "pass", "one", "pass2", "one", "aid", "0")));
             Assert.Contains("password does not match!!!!", Text(admin.Post("/Admin/S2", "adId", name, "pass", "one", "pass2", "two")));
             Assert.Contains(name, Text(admin.Post("/Admin/S2", "adId", name, "pass", "one", "pass2", "one")));
             var added = new Browser();

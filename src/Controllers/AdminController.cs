@@ -62,6 +62,10 @@ namespace WebApplication4.Controllers
 
         public ActionResult MF1()
         {
+            if (Session["aid"] == null)
+            {
+                return RedirectToAction("index", "Admin");
+            }
             int fid = int.Parse(Request["F_ID"]);
             string source = Request["Source"];
             string destination = Request["Destination"];
@@ -93,10 +97,17 @@ namespace WebApplication4.Controllers
 
         public ActionResult MF2()
         {
+            if (Session["aid"] == null)
+            {
+                return RedirectToAction("index", "Admin");
+            }
             int fid = int.Parse(Request["F_ID"]);
             Flight item = db.Flights.Find(fid);
-            db.Flights.Remove(item);
-            db.SaveChanges();
+            if (item != null)
+            {
+                db.Flights.Remove(item);
+                db.SaveChanges();
+            }
             return RedirectToAction("MF", "Admin");
         }
 
@@ -111,6 +122,10 @@ namespace WebApplication4.Controllers
         [HttpPost]
         public ActionResult EF1()
         {
+            if (Session["aid"] == null)
+            {
+                return RedirectToAction("index", "Admin");
+            }
             if (string.IsNullOrEmpty(Request["fid"]))
             {
                 return RedirectToAction("MF", "Admin");
@@ -153,6 +168,10 @@ namespace WebApplication4.Controllers
 
         public ActionResult MJ1()
         {
+            if (Session["aid"] == null)
+            {
+                return RedirectToAction("index", "Admin");
+            }
             int jid = int.Parse(Request["J_ID"]);
             string j_cap = Request["J_Capacity"];
             string fuel_cap = Request["Fuel_Capacity"];
@@ -168,10 +187,17 @@ namespace WebApplication4.Controllers
 
         public ActionResult MJ2()
         {
+            if (Session["aid"] == null)
+            {
+                return RedirectToAction("index", "Admin");
+            }
             int jid = int.Parse(Request["J_ID"]);
             Jet item = db.Jets.Find(jid);
-            db.Jets.Remove(item);
-            db.SaveChanges();
+            if (item != null)
+            {
+                db.Jets.Remove(item);
+                db.SaveChanges();
+            }
             return RedirectToAction("MJ", "Admin");
         }
 
@@ -187,6 +213,10 @@ namespace WebApplication4.Controllers
 
         public ActionResult S1()
         {
+            if (Session["aid"] == null)
+            {
+                return RedirectToAction("index", "Admin");
+            }
             string pass = Request["pass"];
             string pass2 = Request["pass2"];
             int aid = int.Parse(Session["aid"].ToString());
@@ -208,6 +238,10 @@ namespace WebApplication4.Controllers
 
         public ActionResult S2()
         {
+            if (Session["aid"] == null)
+            {
+                return RedirectToAction("index", "Admin");
+            }
             string adId = Request["adId"];
             string pass = Request["pass"];
             string pass2 = Request["pass2"];
@@ -229,10 +263,17 @@ namespace WebApplication4.Controllers
         }
         public ActionResult S3()
         {
+            if (Session["aid"] == null)
+            {
+                return RedirectToAction("index", "Admin");
+            }
             int aid = int.Parse(Request["aid"]);
             Admin item = db.Admins.Find(aid);
-            db.Admins.Remove(item);
-            db.SaveChanges();
+            if (item != null)
+            {
+                db.Admins.Remove(item);
+                db.SaveChanges();
+            }
             return RedirectToAction("S", "Admin");
         }
 
@@ -287,6 +328,10 @@ namespace WebApplication4.Controllers
         [HttpPost]
         public ActionResult EJ1()
         {
+            if (Session["aid"] == null)
+            {
+                return RedirectToAction("index", "Admin");
+            }
             if (string.IsNullOrEmpty(Request["J_ID"]))
             {
                 return RedirectToAction("MJ", "Admin");
@@ -317,6 +362,15 @@ namespace WebApplication4.Controllers
                 return RedirectToAction("index", "Admin");
             }
             return View(db.Feedbacks.ToList());
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }
