@@ -97,6 +97,8 @@ namespace WebApplication4.Controllers
                 var a = flights.Single();
                 if (DateTime.Parse(a.dep_date.ToString()) > DateTime.Now)
                     ViewBag.Status = "flight will take off on  : "+a.dep_date ;
+                else if (a.arr_date > DateTime.Now)
+                    ViewBag.Status = "flight is in the air and will land on: " + a.arr_date;
                 else
                     ViewBag.Status2 = "flight has already landed on: " + a.arr_date;
 
@@ -236,6 +238,8 @@ namespace WebApplication4.Controllers
 
         public ActionResult bookFlight(int fid)
         {
+            if (Session["pid"] == null)
+                return RedirectToAction("index");
             var ai = db.Flights.Where(a => a.fid == fid).Single();
             int pid = int.Parse(Session["pid"].ToString());
             Ticket ticket = new Ticket();
@@ -333,6 +337,8 @@ namespace WebApplication4.Controllers
         [HttpPost]
         public ActionResult Contact1()
         {
+            if (Session["pid"] == null)
+                return RedirectToAction("index");
             int pconid = int.Parse(Session["pid"].ToString());
             var mess = Request["message"];
             Feedback f = new Feedback();
@@ -383,6 +389,8 @@ namespace WebApplication4.Controllers
         }
         [HttpPost]
         public ActionResult update1() {
+            if (Session["pid"] == null)
+                return RedirectToAction("index");
             var pop = Request["pass"];
             var pop2 = Request["pass2"];
             int pid = int.Parse(Session["pid"].ToString());
@@ -399,6 +407,15 @@ namespace WebApplication4.Controllers
             
             ViewBag.Error = "Password does not match!!!!";
             return View("Index");
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 
