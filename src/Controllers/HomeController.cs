@@ -27,13 +27,13 @@ namespace WebApplication4.Controllers
             var email = Request["email"];
             var password = Request["pass"];
 
-            var ou = db.Passengers.Where(x => x.email == email);
-            if (ou.Any())
+            var passengers = db.Passengers.Where(x => x.email == email);
+            if (passengers.Any())
             {
                
-                    var a = ou.Single();
-                    if (a.password.Equals(password)) {
-                        Session["pid"] = a.pid;
+                    var passenger = passengers.Single();
+                    if (passenger.password.Equals(password)) {
+                        Session["pid"] = passenger.pid;
                         return RedirectToAction("home", "Home");
                     }
                         
@@ -94,13 +94,13 @@ namespace WebApplication4.Controllers
             }
             else
             {
-                var a = flights.Single();
-                if (DateTime.Parse(a.dep_date.ToString()) > DateTime.Now)
-                    ViewBag.Status = "flight will take off on  : "+a.dep_date ;
-                else if (a.arr_date > DateTime.Now)
-                    ViewBag.Status = "flight is in the air and will land on: " + a.arr_date;
+                var flight = flights.Single();
+                if (DateTime.Parse(flight.dep_date.ToString()) > DateTime.Now)
+                    ViewBag.Status = "flight will take off on  : "+flight.dep_date ;
+                else if (flight.arr_date > DateTime.Now)
+                    ViewBag.Status = "flight is in the air and will land on: " + flight.arr_date;
                 else
-                    ViewBag.Status2 = "flight has already landed on: " + a.arr_date;
+                    ViewBag.Status2 = "flight has already landed on: " + flight.arr_date;
 
             }
             return View("Status");
@@ -113,57 +113,57 @@ namespace WebApplication4.Controllers
         [HttpPost]
         public ActionResult signup1(Passenger p)
         {
-            Boolean c = true;
+            Boolean valid = true;
             if (String.IsNullOrEmpty(p.phone))
             {
                 ModelState.AddModelError("phone", "Phone number Required");
-                c = false;
+                valid = false;
             }
             if (String.IsNullOrEmpty(p.name))
             {
                 ModelState.AddModelError("Name", "UserName Required");
-                c = false;
+                valid = false;
             }
 
             if (String.IsNullOrEmpty(p.password))
             {
                 ModelState.AddModelError("password", "Password should be atleast 4 characters long");
-                c = false;
+                valid = false;
             }
             else if (p.password.Length < 4)
             {
                 ModelState.AddModelError("password", "Password should be atleast 4 characters long");
-                c = false;
+                valid = false;
             }
 
             if(String.IsNullOrEmpty(p.cnic))
             {
                 ModelState.AddModelError("Cnic", "Cnic Required");
-                c = false;
+                valid = false;
             }
             else if(p.cnic.Length < 13 || p.cnic.Length > 13)
             {
                 ModelState.AddModelError("Cnic", "Cnic should be atleast 13 characters long");
-                c = false;
+                valid = false;
             }
 
             if (String.IsNullOrEmpty(p.city))
             {
                 ModelState.AddModelError("city", "city name Required");
-                c = false;
+                valid = false;
             }
             if (String.IsNullOrEmpty(p.country))
             {
                 ModelState.AddModelError("country", "country name Required");
-                c = false;
+                valid = false;
             }
             if (String.IsNullOrEmpty(p.email))
             {
                 ModelState.AddModelError("email", "email Required");
-                c = false;
+                valid = false;
             }
 
-            if (c)
+            if (valid)
             {
                 db.Passengers.Add(p);
                 db.SaveChanges();
@@ -181,8 +181,8 @@ namespace WebApplication4.Controllers
             }
             int pid = int.Parse(Session["pid"].ToString());
 
-            var ou = db.Passengers.Where(x => x.pid == pid).Single(); ;
-            return View(ou);
+            var passenger = db.Passengers.Where(x => x.pid == pid).Single(); ;
+            return View(passenger);
         }
         public ActionResult Schedules()
         {
@@ -240,24 +240,24 @@ namespace WebApplication4.Controllers
         {
             if (Session["pid"] == null)
                 return RedirectToAction("index");
-            var ai = db.Flights.Where(a => a.fid == fid).Single();
+            var flight = db.Flights.Where(a => a.fid == fid).Single();
             int pid = int.Parse(Session["pid"].ToString());
             Ticket ticket = new Ticket();
             ticket.tpid = pid;
-            var cni = db.Passengers.Where(x => x.pid == pid).Select(x => x.cnic).Single();
-            if (ai.avaliable_seats == 0)
+            var cnic = db.Passengers.Where(x => x.pid == pid).Select(x => x.cnic).Single();
+            if (flight.avaliable_seats == 0)
             {
                 ViewBag.Empty = "The Flight Cannot Be Booked All Tickets Are Sold";
                 return View("Book");
             }
-            ticket.tcnic = cni;
-            ticket.a_date = ai.arr_date;
-            ticket.d_date = ai.dep_date;
-            ticket.source = ai.source;
-            ticket.destination = ai.destination;
-            ticket.cost = ai.seat_cost;
-            ai.avaliable_seats = ai.avaliable_seats - 1;
-            db.Entry(ai).State = System.Data.Entity.EntityState.Modified;
+            ticket.tcnic = cnic;
+            ticket.a_date = flight.arr_date;
+            ticket.d_date = flight.dep_date;
+            ticket.source = flight.source;
+            ticket.destination = flight.destination;
+            ticket.cost = flight.seat_cost;
+            flight.avaliable_seats = flight.avaliable_seats - 1;
+            db.Entry(flight).State = System.Data.Entity.EntityState.Modified;
             db.Tickets.Add(ticket);
             db.SaveChanges();
          
@@ -267,9 +267,9 @@ namespace WebApplication4.Controllers
 
         public JsonResult checkEmail(string email)
         {
-            var count = db.Passengers.Where(x => x.email == email);
+            var passengers = db.Passengers.Where(x => x.email == email);
 
-            if (count.Any())
+            if (passengers.Any())
             {
                 return Json(true, JsonRequestBehavior.AllowGet);
             }
@@ -283,8 +283,8 @@ namespace WebApplication4.Controllers
         [HttpPost]
         public ActionResult forgotPassword(string email)
         {
-            var ou = db.Passengers.Where(x => x.email == email);
-            if (!ou.Any())
+            var passengers = db.Passengers.Where(x => x.email == email);
+            if (!passengers.Any())
             {
                 ViewBag.status = ("No user found with provided email.");
                 return View();
@@ -293,9 +293,9 @@ namespace WebApplication4.Controllers
                 try
                 {
                     MailAddress fromemail = new MailAddress("support@flightdesk.example", "FLIGHT DESK");
-                    MailAddress toemail = new MailAddress(ou.Single().email, ou.Single().name);
+                    MailAddress toemail = new MailAddress(passengers.Single().email, passengers.Single().name);
 
-                    string body = "The Password You Saved While making your Account is : " + ou.Single().password;
+                    string body = "The Password You Saved While making your Account is : " + passengers.Single().password;
 
                     var smtp = new SmtpClient
                     {
@@ -306,12 +306,12 @@ namespace WebApplication4.Controllers
                         Credentials = new NetworkCredential(fromemail.Address, "<SMTP_PASSWORD>")
                     };
 
-                    using (var messagel = new MailMessage(fromemail, toemail)
+                    using (var message = new MailMessage(fromemail, toemail)
                     {
                         Subject = "Email For Password Recovery",
                         Body = body
                     })
-                        smtp.Send(messagel);
+                        smtp.Send(message);
 
                     ViewBag.status = ("Password sent to the email");
                     return View("Index");
@@ -339,11 +339,11 @@ namespace WebApplication4.Controllers
         {
             if (Session["pid"] == null)
                 return RedirectToAction("index");
-            int pconid = int.Parse(Session["pid"].ToString());
-            var mess = Request["message"];
+            int pid = int.Parse(Session["pid"].ToString());
+            var text = Request["message"];
             Feedback f = new Feedback();
-            f.fpid = pconid;
-            f.message = mess;
+            f.fpid = pid;
+            f.message = text;
             f.subdate = DateTime.Now;
             db.Feedbacks.Add(f);
             db.SaveChanges();
@@ -355,7 +355,7 @@ namespace WebApplication4.Controllers
                 var fromEmail = new MailAddress("support@flightdesk.example", "FLIGHT DESK");
                 var toEmail = new MailAddress("support@flightdesk.example", "FLIGHT DESK");
 
-                string body = "Incomming Contact message! \n Passengerid :" + pconid +"\nContent : \n" + mess;
+                string body = "Incomming Contact message! \n Passengerid :" + pid +"\nContent : \n" + text;
 
                 var smtp = new SmtpClient
                 {
@@ -366,12 +366,12 @@ namespace WebApplication4.Controllers
                     Credentials = new NetworkCredential(fromEmail.Address, "<SMTP_PASSWORD>")
                 };
 
-                using (var messagel = new MailMessage(fromEmail, toEmail)
+                using (var message = new MailMessage(fromEmail, toEmail)
                 {
                     Subject = "Email For Contact Message",
                     Body = body
                 })
-                    smtp.Send(messagel);
+                    smtp.Send(message);
             }
             catch (Exception)
             {
@@ -391,15 +391,15 @@ namespace WebApplication4.Controllers
         public ActionResult update1() {
             if (Session["pid"] == null)
                 return RedirectToAction("index");
-            var pop = Request["pass"];
-            var pop2 = Request["pass2"];
+            var pass = Request["pass"];
+            var pass2 = Request["pass2"];
             int pid = int.Parse(Session["pid"].ToString());
-            var b = db.Passengers.Where(a=>a.pid==pid).Single();
+            var passenger = db.Passengers.Where(a=>a.pid==pid).Single();
             
-                if (pop == pop2)
+                if (pass == pass2)
                 {
-                    b.password = pop;
-                    db.Entry(b).State = System.Data.Entity.EntityState.Modified;
+                    passenger.password = pass;
+                    db.Entry(passenger).State = System.Data.Entity.EntityState.Modified;
                     db.SaveChanges();
                     return RedirectToAction("Index", "Home");
 
