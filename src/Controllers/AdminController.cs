@@ -247,7 +247,7 @@ namespace WebApplication4.Controllers
             string pass2 = Request["pass2"];
 
             Admin item = new Admin() { name = adId, password = pass };
-            if ((pass) == (pass2))
+            if (pass == pass2)
             {
 
                 db.Admins.Add(item);

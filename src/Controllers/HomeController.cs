@@ -95,7 +95,7 @@ namespace WebApplication4.Controllers
             else
             {
                 var flight = flights.Single();
-                if (DateTime.Parse(flight.dep_date.ToString()) > DateTime.Now)
+                if (flight.dep_date > DateTime.Now)
                     ViewBag.Status = "flight will take off on  : "+flight.dep_date ;
                 else if (flight.arr_date > DateTime.Now)
                     ViewBag.Status = "flight is in the air and will land on: " + flight.arr_date;
@@ -181,7 +181,7 @@ namespace WebApplication4.Controllers
             }
             int pid = int.Parse(Session["pid"].ToString());
 
-            var passenger = db.Passengers.Where(x => x.pid == pid).Single(); ;
+            var passenger = db.Passengers.Where(x => x.pid == pid).Single();
             return View(passenger);
         }
         public ActionResult Schedules()
